@@ -10,7 +10,7 @@ namespace Zalranex.Msmq.Router.Console
 
     using Core;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Unity.Configuration;
 
     internal class Program

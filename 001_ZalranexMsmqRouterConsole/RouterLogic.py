@@ -1,0 +1,3 @@
+# Uses the names that RouterData.py defines.
+def GetDestQueuePathByMessage(message):
+    return Routes.get(message.Label, DefaultQueuePath)
