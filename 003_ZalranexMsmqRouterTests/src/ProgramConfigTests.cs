@@ -26,7 +26,10 @@ namespace Zalranex.Msmq.Router.Tests
             // Messages left by earlier runs of the program would be read first.
             foreach (string path in new[] { @".\private$\router.inbound", @".\private$\router.invoices" })
             {
-                new MessageQueue(path).Purge();
+                if (MessageQueue.Exists(path))
+                {
+                    new MessageQueue(path).Purge();
+                }
             }
             TestQueues.Send(@".\private$\router.inbound", "invoices", "shipped");
 
