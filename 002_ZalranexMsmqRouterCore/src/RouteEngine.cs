@@ -16,6 +16,8 @@ namespace Zalranex.Msmq.Router.Core
         private readonly IQueueWriter queueWriter;
         private readonly IRouteDecider routeDecider;
         private readonly System.Timers.Timer timer;
+        private readonly object drainLock = new object();
+        private volatile bool running;
 
         public RouteEngine(IQueueReader queueReader, IQueueWriter queueWriter, IRouteDecider routeDecider, double checkInterval)
         {
@@ -29,63 +31,68 @@ namespace Zalranex.Msmq.Router.Core
 
         public void Start()
         {
+            running = true;
             timer.Start();
         }
         public void Stop()
         {
+            running = false;
             timer.Stop();
         }
 
         /// <summary>
         /// The timer is stopped for the whole drain so ticks never overlap, and restarted
-        /// afterwards whatever happened.
+        /// afterwards whatever happened, unless the engine was stopped meanwhile.
         /// </summary>
         private void OnTimerTick(object sender, ElapsedEventArgs e)
         {
             Logger.Debug("Entered OnTimerTick");
-            timer.Stop();
-            // Drains the queue one message per transaction until a read finds nothing or any error
-            // occurs.
-            while (true)
+            lock (drainLock)
             {
-                using (var trans = new MessageQueueTransaction())
+                timer.Stop();
+                // Drains the queue one message per transaction until a read finds nothing, any error
+                // occurs or the engine is stopped.
+                while (running)
                 {
-                    try
+                    using (var trans = new MessageQueueTransaction())
                     {
-                        trans.Begin();
-                        Message message;
-                        // False means no message; the loop ends and the timer restarts.
-                        if (!queueReader.ReadMessage(trans, out message))
+                        try
                         {
+                            trans.Begin();
+                            Message message;
+                            // False means no message; the loop ends and the timer restarts.
+                            if (!queueReader.ReadMessage(trans, out message))
+                            {
+                                break;
+                            }
+                            var destQueuePath = routeDecider.GetDestQueuePathByMessage(message);
+
+                            Logger.DebugFormat("About to route message to queue [{0}]", destQueuePath);
+                            // The send joins the same transaction as the receive, so the message
+                            // leaves the source only if it reaches the destination.
+                            queueWriter.WriteMessage(destQueuePath, trans, message);
+
+                            trans.Commit();
+                        }
+                        catch (MessageQueueException ex)
+                        {
+                            if (ex.MessageQueueErrorCode != MessageQueueErrorCode.IOTimeout) Logger.Error("Failed to route message", ex);
+                            // Aborting returns the received message to the source queue; it will be
+                            // tried again on the next tick.
+                            trans.Abort();
+
                             break;
                         }
-                        var destQueuePath = routeDecider.GetDestQueuePathByMessage(message);
-
-                        Logger.DebugFormat("About to route message to queue [{0}]", destQueuePath);
-                        // The send joins the same transaction as the receive, so the message
-                        // leaves the source only if it reaches the destination.
-                        queueWriter.WriteMessage(destQueuePath, trans, message);
-
-                        trans.Commit();
-                    }
-                    catch (MessageQueueException ex)
-                    {
-                        if (ex.MessageQueueErrorCode != MessageQueueErrorCode.IOTimeout) Logger.Error("Failed to route message", ex);
-                        // Aborting returns the received message to the source queue; it will be
-                        // tried again on the next tick.
-                        trans.Abort();
-
-                        break;
-                    }
-                    catch (Exception ex)
-                    {
-                        Logger.Error("Failed to route message - not an msmq excpetion", ex);
-                        trans.Abort();
-                        break;
+                        catch (Exception ex)
+                        {
+                            Logger.Error("Failed to route message - not an msmq excpetion", ex);
+                            trans.Abort();
+                            break;
+                        }
                     }
                 }
+                if (running) timer.Start();
             }
-            timer.Start();
         }
 
         /// <summary>
@@ -93,8 +100,13 @@ namespace Zalranex.Msmq.Router.Core
         /// </summary>
         public void Dispose()
         {
-            timer.Dispose();
-            queueReader.Dispose();
+            Stop();
+            // Waits for a running drain, so the reader is not disposed under it.
+            lock (drainLock)
+            {
+                timer.Dispose();
+                queueReader.Dispose();
+            }
         }
     }
 }

@@ -52,5 +52,30 @@ namespace Zalranex.Msmq.Router.Tests
             }
             Assert.Equal("unroutable", TestQueues.Receive(inbound, 5).Label);
         }
+
+        [Fact]
+        public void StopDuringADrainKeepsTheEngineStopped()
+        {
+            string inbound = TestQueues.NewPath(), dest = TestQueues.NewPath();
+            TestQueues.Send(inbound, "first", "body");
+            var scriptEngine = new PythonScriptEngine();
+            using (var engine = TestQueues.Engine(inbound, scriptEngine, "calls = []",
+                "def GetDestQueuePathByMessage(message):\n    calls.append(message.Label)\n    return r'" + dest + "'"))
+            {
+                var calls = (ICollection)scriptEngine.GetMethodByName("calls");
+                engine.Start();
+                for (int wait = 0; wait < 1000 && calls.Count < 1; wait++)
+                {
+                    Thread.Sleep(10);
+                }
+                // The drain goes on to read the inbound queue again when the engine is stopped.
+                engine.Stop();
+                Thread.Sleep(500);
+                TestQueues.Send(inbound, "second", "body");
+                Thread.Sleep(1000);
+
+                Assert.Equal("second", TestQueues.Receive(inbound, 5).Label);
+            }
+        }
     }
 }
