@@ -68,7 +68,7 @@ namespace Zalranex.Msmq.Router.Tests
                 {
                     Thread.Sleep(10);
                 }
-                // The drain goes on to read the inbound queue again when the engine is stopped.
+                // The drain is still under way: the script was called, the next read has not ended.
                 engine.Stop();
                 Thread.Sleep(500);
                 TestQueues.Send(inbound, "second", "body");
