@@ -23,12 +23,20 @@ namespace Zalranex.Msmq.Router.Tests
             var section = (UnityConfigurationSection)ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity");
             var container = new UnityContainer();
             section.Configure(container);
-            // Messages left by earlier runs of the program would be read first.
+            // Messages left by earlier runs of the program would be read first. The provider's Exists
+            // answers false for every queue and its Purge fails on a missing one; a peek makes it.
             foreach (string path in new[] { @".\private$\router.inbound", @".\private$\router.invoices" })
             {
-                if (MessageQueue.Exists(path))
+                using (var queue = new MessageQueue(path))
                 {
-                    new MessageQueue(path).Purge();
+                    try
+                    {
+                        queue.Peek(TimeSpan.Zero);
+                    }
+                    catch (MessageQueueException)
+                    {
+                    }
+                    queue.Purge();
                 }
             }
             TestQueues.Send(@".\private$\router.inbound", "invoices", "shipped");
