@@ -47,7 +47,7 @@ namespace Zalranex.Msmq.Router.Console
             // Stop comes before Dispose so the engine halts routing before its resources are
             // released.
             routeEngine.Stop();
-            ((IDisposable)routeEngine).Dispose();
+            routeEngine.Dispose();
         }
     }
 }
