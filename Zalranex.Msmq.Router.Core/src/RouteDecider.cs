@@ -31,8 +31,7 @@ namespace Zalranex.Msmq.Router.Core
         {
             try
             {
-                var destQueuePath = scriptExecutor.GetDestQueueByMessage(message);
-                return destQueuePath;
+                return scriptExecutor.GetDestQueueByMessage(message);
             }
             catch (Exception ex)
             {
