@@ -1,6 +1,5 @@
 namespace Zalranex.Msmq.Router.Console
 {
-    using System;
     using System.IO;
     using System.Reflection;
     using System.Configuration;
